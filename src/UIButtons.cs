@@ -144,6 +144,12 @@ public class UIButtons : MonoBehaviour
 
     public void deathPanel()
     {
+        // Saves the camera for a revive reload, which restores it in sceneCamera.Start.
+        sceneCamera thisCamera = GetComponent<sceneCamera>();
+        MyPlayerSettings.instance.riviveCameraPosition = transform.position;
+        MyPlayerSettings.instance.CameraOffsetX = thisCamera.CameraOffsetX;
+        MyPlayerSettings.instance.CameraOffsetY = thisCamera.CameraOffsetY;
+        MyPlayerSettings.instance.CameraOffsetZ = thisCamera.CameraOffsetZ;
         DeadPanelCanvas.SetActive(true);
     }
 
