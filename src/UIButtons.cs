@@ -206,10 +206,9 @@ public class UIButtons : MonoBehaviour
         PlayerPrefs.Save();
         levelCompletedPanel.SetActive(false);
 
-        // Respects the ad cooldown. The load check is for the rewarded video even though an
-        // interstitial is shown.
+        // Respects the ad cooldown and needs a loaded interstitial.
         if (!MyPlayerSettings.instance.AdsDisabled && ads.nextAdsshowingTime <= Time.time &&
-            Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
+            Appodeal.isLoaded(Appodeal.INTERSTITIAL))
         {
             ads.INTERSTITIALFinished = false;
 

@@ -67,7 +67,7 @@ public class ads : MonoBehaviour, IRewardedVideoAdListener,IInterstitialAdListen
 
     public void onInterstitialShown()
     {
-        INTERSTITIALFinished = true;
+        INTERSTITIALFinished = false;
     }
 
     public void onInterstitialClosed()

@@ -108,12 +108,12 @@ public class deadPanel : MonoBehaviour
         BlackImage.color = new Color(BlackImage.color.r, BlackImage.color.g, BlackImage.color.b,
             0);
 
-        // Adds 0.7 alpha per second, so reaching 0.9 takes about 1.3 s. It needs timeScale above
-        // zero, and ads-off players get their buttons after 1 s, which freezes the fade partway.
+        // Adds 0.7 alpha per second, so reaching 0.9 takes about 1.3 s. Unscaled time keeps it
+        // going after the buttons freeze time.
         while (BlackImage.color.a < 0.9f)
         {
             BlackImage.color = new Color(BlackImage.color.r, BlackImage.color.g, BlackImage.color.b,
-                BlackImage.color.a + 0.7f * Time.deltaTime);
+                BlackImage.color.a + 0.7f * Time.unscaledDeltaTime);
             yield return null;
         }
     }

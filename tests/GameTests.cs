@@ -154,7 +154,10 @@ public class GameTests
         ads.nextAdsshowingTime = 0;
         Settings.AdsDisabled = true;
         Run("activate LevelCompletedPanel", "click closeLevelCompletedButton");
-        That(Printed("ad:") == 1 && Host.objects.FindAll(go => go.name == "ShopPanel(Clone)").Count == 3);
+        Settings.AdsDisabled = false;
+        Appodeal.loaded = Appodeal.REWARDED_VIDEO;
+        Run("activate LevelCompletedPanel", "click closeLevelCompletedButton");
+        That(Printed("ad:") == 1 && Host.objects.FindAll(go => go.name == "ShopPanel(Clone)").Count == 4);
     }
 
     [Test]
