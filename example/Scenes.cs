@@ -177,7 +177,7 @@ public static class Scenes
 
     static GameObject AboutPanel()
     {
-        var about = Add<aboutpanel>("AboutPanel");
+        var about = Add<aboutPanel>("AboutPanel");
         Add<TextMeshProUGUI>("aboutPanelText", about.gameObject);
         Add<TextMeshProUGUI>("aboutMainText", about.gameObject);
         Button("closeAboutButton", about.gameObject, about, "closeAboutPanel");

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// About panel with a localized text whose links open the rating page or the coin shop.
 /// </summary>
-public class aboutpanel : MonoBehaviour, IPointerClickHandler
+public class aboutPanel : MonoBehaviour, IPointerClickHandler
 {
     private TextMeshProUGUI aboutPanelText;
     private TextMeshProUGUI aboutMainText;
