@@ -37,7 +37,6 @@ public class sceneCamera : MonoBehaviour
         thisCamera = GetComponent<Camera>();
         // Horizontal field of view is held near 35 degrees: vertical FOV =
         // 2*atan(tan(17.5°)/aspect). At aspect 16/9 that gives about 20 degrees.
-        float aspect = (float)(System.Math.Round(thisCamera.aspect, 2));
         thisCamera.fieldOfView = 2 * Mathf.Atan(Mathf.Tan(35f * Mathf.Deg2Rad / 2) / thisCamera.aspect) * Mathf.Rad2Deg;
     }
 
@@ -104,13 +103,11 @@ public class sceneCamera : MonoBehaviour
             // the player.
             if (LockedDoorVisible)
             {
-                LockedDoorVisible = true;
                 CameraOffsetX = 0;
             }
             else
             {
                 CameraOffsetX = cameraOffset();
-                LockedDoorVisible = false;
             }
         }
         else
