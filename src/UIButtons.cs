@@ -212,7 +212,7 @@ public class UIButtons : MonoBehaviour
         {
             ads.INTERSTITIALFinished = false;
 
-            Appodeal.show(AppodealAds.Unity.Api.Appodeal.INTERSTITIAL, "levelCompletedPanel");
+            Appodeal.show(Appodeal.INTERSTITIAL, "levelCompletedPanel");
 
 
             // Waits for the ad to end before opening the shop. The cooldown is restarted only

@@ -181,12 +181,12 @@ public class deadPanel : MonoBehaviour
         // The coroutine starts before the ad so the finished flag is not missed.
         StartCoroutine("RewardedVideoTryFreeResult");
 
-        AppodealAds.Unity.Api.Appodeal.show(Appodeal.REWARDED_VIDEO, "reviveFree");
+        Appodeal.show(Appodeal.REWARDED_VIDEO, "reviveFree");
     }
 
     void showRewardedVideo()
     {
-        AppodealAds.Unity.Api.Appodeal.show(Appodeal.REWARDED_VIDEO,"showRewardedVideo");
+        Appodeal.show(Appodeal.REWARDED_VIDEO,"showRewardedVideo");
     }
 
     private IEnumerator RewardedVideoTryFreeResult()
