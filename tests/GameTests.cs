@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static NUnit.Framework.Assert;
 
-// The jobs of shared/DESIGN.md §5, run through the example's scenes with the host's commands.
+// The game's features, run through the example's scenes with the host's commands.
 public class GameTests
 {
     StringWriter output;
